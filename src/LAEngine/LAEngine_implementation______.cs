@@ -1,0 +1,283 @@
+using System;
+using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using WPFObjects;
+using GraphWPF;
+using System.Windows.Media;
+using System.Windows;
+using System.Windows.Controls;
+
+
+namespace LAEngine
+{
+  [EngineMarker]
+  public partial class LAEngine
+  {
+    /// <summary>
+    /// Blocks player movement, draws the combat backdrop and starts the battle on the player's
+    /// current cell; Escape clears the block again.
+    /// </summary>
+    public static void CombatField()
+    {
+      LAGD.Player.isBlocked = true;
+      LAGD.CombatPic = new PictureWPF(0, 0, "data\\levels\\LALevels\\png\\CombatField.png");
+      LAGD.Grid[LAGD.Player.GetY].NullBasedArray[LAGD.Player.GetX].GridObject.StartBattle();
+      // Both buttons share the same position and images; only the first wires a handler that ends
+      // the battle.
+      var bb = new LAButton(576, 480, "play.png", "playpress.png");
+      bb.OnClick += DefeatAllEnemies;
+      var b_back = new LAButton(576, 480, "play.png", "playpress.png");
+      b_back.OnClick += IgnoreClick;
+    }
+
+    /// <summary>
+    /// Bounds are strict, so a point exactly on an edge counts as outside.
+    /// </summary>
+    public static bool PtInside(double x, double y, ObjectWPF obj)
+    {
+      return (x > obj.LeftTop.X) && (x < obj.RightTop.X) && (y > obj.LeftTop.Y) && (y < obj.RightBottom.Y);
+    }
+    
+    /// <summary>
+    /// Replaces the picture at the same top-left corner; the new one is assigned before the old one
+    /// is destroyed, so the caller's reference never points at a destroyed object.
+    /// </summary>
+    public static void ChangePicture(ref PictureWPF from, string too)
+    {
+      var lasp = from;
+      from = new PictureWPF(lasp.LeftTop, too);
+      lasp.Destroy();
+    }
+  
+    /// <summary>
+    /// Scales each channel by mult and clamps to 0..255 before the byte cast, so the cast never
+    /// wraps; e.g. R=200 with mult 1.5 gives 300, stored as 255. Alpha is always reset to 255.
+    /// </summary>
+    public static void Tint(ref ObjectWPF obj, double mult) 
+    {
+      var col = obj.Color;
+      int R = PABCSystem.PABCSystem.Round(col.R * mult);
+      if (R > 255) R = 255; else if (R < 0) R = 0;
+      int G = PABCSystem.PABCSystem.Round(col.G * mult);
+      if (G > 255) G = 255; else if (G < 0) G = 0;
+      int B = PABCSystem.PABCSystem.Round(col.B * mult);
+      if (B > 255) B = 255; else if (B < 0) B = 0;
+      obj.Color = WPFObjects.WPFObjects.ARGB(255, (byte)R, (byte)G, (byte)B);
+    }
+      
+    /// <summary>
+    /// Returns a one-element array so single sprites share the array shape of LoadSprites.
+    /// </summary>
+    public static string[] LoadSprite(string sname)
+    {
+      string[] fullarr = new string[1];
+      fullarr[0] = $"img/{sname}.png";
+      return fullarr;
+    }
+      
+    /// <summary>
+    /// Frames are numbered from 1, e.g. ("run", 3) gives img/run1.png, img/run2.png, img/run3.png.
+    /// A count of zero gives an empty array.
+    /// </summary>
+    public static string[] LoadSprites(string sname, int count)
+    {
+      string[] fullarr = new string[count];
+      for (int i = 0; i < count; i++) fullarr[i] = $"img/{sname}{i + 1}.png";
+      return fullarr;
+    }
+      
+    public static void LoadLevel(string lname)
+    {
+      var loader = new LALoader("data/levels/LALevels.ldtk");
+      int i;
+      // pi is the last index; if no identifier matches, the loop ends with i == pi, so the last
+      // level loads.
+      int pi = loader.GetValue<JToken>("$.levels").Count() - 1;
+      for (i = 0; i < pi; i++)
+        if (loader.GetValue<string>($"$.levels[{i}].identifier") == lname) break;
+      // Only the first layer's entities are read.
+      var curl = loader.GetValue<JToken>($"$.levels[{i}].layerInstances[0].entityInstances");
+      int countOfObj = curl.Count() - 1;
+      for (int numGO = 0; numGO <= countOfObj; numGO++)
+      {
+        int X = (int)curl[numGO]["__grid"][0];
+        int Y = (int)curl[numGO]["__grid"][1];
+        // Grid is indexed row first, then column. The record is changed on a copy and written back
+        // at the end of the loop.
+        var curr = LAGD.Grid[Y].NullBasedArray[X];
+        
+        if (curl[numGO]["__identifier"].ToString() == "Wall") curr.CantGet = true;
+        else if (curl[numGO]["__identifier"].ToString() == "SpawnPoint")
+        {
+          if (LAGD.Player == null) LAGD.Player = new PlayerWorld(X, Y);
+          else LAGD.Player.SetPos(X, Y);
+        }
+        else if (curl[numGO]["__identifier"].ToString() == "MessageObject")
+        {
+          var crf = curl[numGO]["fieldInstances"];
+          // The flag is compared as text; only the exact string "False" makes the message cell
+          // impassable.
+          if (crf[1]["__value"].ToString() == "False")
+            curr.CantGet = true;
+          curr.CanUse = true;
+          curr.GridObject = new UseObject();
+          curr.GridObject.CreateMessage(crf[0]["__value"].ToObject<string[]>());
+        }
+        else if (curl[numGO]["__identifier"].ToString() == "NextLevel")
+        {
+          curr.CanUse = true;
+          curr.GridObject = new UseObject();
+          string bsf = curl[numGO]["fieldInstances"][0]["__value"].ToString();
+          curr.GridObject.CreateNextLevel(bsf);
+        }
+        else if (curl[numGO]["__identifier"].ToString() == "EnemyPoint")
+        {
+          curr.GridObject = new UseObject();
+          curr.GridObject.CreateEnemyPoint(curl[numGO]["fieldInstances"][0]["__value"].ToObject<string[]>(), X, Y);
+        }
+        else if (curl[numGO]["__identifier"].ToString() == "TransitionMessage")
+        {
+          string txt = curl[numGO]["fieldInstances"][0]["__value"].ToString();
+          // The label is created but never stored, so it stays on screen after the level changes.
+          RectangleWPF rctx = new RectangleWPF(100, 100, 400, 100, Colors.Wheat);
+          rctx.Text = txt;
+          rctx.FontName = "Promocyja";
+          rctx.TextAlignment = Alignment.Center;
+        }
+        LAGD.Grid[Y].NullBasedArray[X] = curr;
+      }
+      // The level image is pushed behind everything drawn while loading.
+      LAGD.LevelPic = new PictureWPF(0, 0, $"data/levels/LALevels/png/{lname}.png");
+      LAGD.LevelPic.ToBack();
+    }
+    
+    /// <summary>
+    /// Shows the transition, then only when a level is loaded destroys its picture, clears enemy
+    /// points and resets the grid to an empty copy.
+    /// </summary>
+    public static void CloseLevel()
+    {
+      var lag = new levelGridArr();
+      LAGD.TransPic.Show();
+      if (LAGD.LevelPic != null)
+      {
+        LAGD.LevelPic.Destroy();
+        PABCSystem.PABCSystem.Writeln('1');
+        UseObject.ClearEnemyPointsList();
+        PABCSystem.PABCSystem.Writeln('1');
+        LAGD.Grid = lag.Clone();
+      }
+    }
+
+    public static void ChangeLevel(string lname)
+    {
+      // Closing first clears the old grid and enemy points so the new level's entities don't mix
+      // with them.
+      CloseLevel();
+      LoadLevel(lname);
+    }
+
+    public static void Escape() 
+    {
+      LAGD.Player.isBlocked = false;
+    }
+    
+    public static void DefeatAllEnemies()
+    {
+      // Death is called on each enemy while iterating; if Death changes EnemyList the loop will
+      // throw.
+      foreach (var e in BattleProcessor.EnemyList)
+        e.Death();
+      Escape();
+    }
+    
+    public static void IgnoreClick() 
+    {
+    }
+
+    public static void DrawMainMenu()
+    {
+      var ns = new MainMenuController();
+      ns.Buttons = new MainMenuButtons(null, null, null, null, null);
+      ns.loader = new LALoader("data/userdata.json");
+      ns.Buttons.b_continue = new LAButton(32, 694, "rect_menu_wide.png", "rect_menu_wide_click.png");
+      ns.Buttons.b_continue.Text = "ПРОДОЛЖИТЬ";
+      ns.Buttons.b_startNew = new LAButton(345, 694, "rect_menu_wide.png", "rect_menu_wide_click.png");
+      ns.Buttons.b_startNew.Text = "НОВАЯ ИГРА";
+      ns.Buttons.b_rules = new LAButton(656, 694, "rect_menu_short.png", "rect_menu_short_click.png");
+      ns.Buttons.b_rules.Text = "ПРАВИЛА";
+      ns.Buttons.b_about = new LAButton(864, 694, "rect_menu_short.png", "rect_menu_short_click.png");
+      ns.Buttons.b_about.Text = "О ПРОЕКТЕ";
+      ns.Buttons.b_exit = new LAButton(1072, 694, "rect_menu_short.png", "rect_menu_short_click.png");
+      ns.Buttons.b_exit.Text = "ВЫХОД";
+
+      // Each handler's OnClick is assigned, not added, so redrawing the menu replaces earlier
+      // handlers.
+      ns.delButtons = ns.DestroyButtons;
+      ns.Buttons.b_continue.OnClick = ns.ContinueGame;
+      ns.Buttons.b_startNew.OnClick = ns.ConfirmNewGame;
+      ns.Buttons.b_rules.OnClick = ns.ShowRules;
+      ns.Buttons.b_about.OnClick = OnAboutClick;
+      ns.Buttons.b_exit.OnClick = ExitGame;
+    }
+    
+    public static void DrawConfirmMenu(string text, MenuAction confirm, MenuAction cancel)
+    {
+      var ns = new ConfirmMenu();
+      // Confirm and cancel actions are kept so OnConfirm and OnCancel can run them.
+      ns.Buttons = new ConfirmButtons(null, null, confirm, cancel);
+      ns.r_body = new PictureWPF(384, 280, "img\\ui\\rect_confirm.png");
+      ns.r_body.Text = text;
+      ns.r_body.FontName = "GranaPadano";
+      ns.r_body.FontColor = WPFObjects.WPFObjects.ARGB(255, 255, 214, 0);
+      ns.r_body.FontSize = 32;
+      ns.r_body.TextAlignment = Alignment.Center;
+      ns.Buttons.b_confirm = new LAButton(384, 424, "rect_menu_rules_wide.png", "rect_menu_rules_wide_click.png");
+      ns.Buttons.b_confirm.Text = "ОК";
+      ns.Buttons.b_cancel = new LAButton(656, 424, "rect_menu_rules_wide.png", "rect_menu_rules_wide_click.png");
+      ns.Buttons.b_cancel.Text = "ОТМЕНА";
+
+      ns.Buttons.b_confirm.OnClick = ns.OnConfirm;
+      ns.Buttons.b_cancel.OnClick = ns.OnCancel;
+    }
+
+    public static void DrawRulesMenu()
+    {
+      var ns = new NavigationButtons(null, null, null);
+      ns.b_prev = new LAButton(309, 598, "rect_menu_rules_wide.png", "rect_menu_rules_wide_click.png");
+      ns.b_prev.Text = "ПРЕДЫДУЩИЙ";
+      ns.b_back = new LAButton(581, 598, "rect_menu_rules_short.png", "rect_menu_rules_short_click.png");
+      ns.b_back.Text = "В МЕНЮ";
+      ns.b_next = new LAButton(731, 598, "rect_menu_rules_wide.png", "rect_menu_rules_wide_click.png");
+      ns.b_next.Text = "СЛЕДУЮЩИЙ";
+      ns.b_back.OnClick = ns.ReturnToMainMenu;
+    }
+    
+    public static void OnAboutClick()
+    {
+    }
+    
+    public static void ExitGame()
+    {
+      PABCSystem.PABCSystem.Writeln("Игра закрыта!");
+      PABCSystem.PABCSystem.Halt();
+    }
+
+    public static void StartGame()
+    {
+      WPFObjects.WPFObjects.Window.Caption = "Little Adventure";
+      WPFObjects.WPFObjects.Window.IsFixedSize = true;
+      // Button coordinates elsewhere assume this fixed 1296×768 client size.
+      WPFObjects.WPFObjects.Window.SetSize(1296, 768);
+      WPFObjects.WPFObjects.Window.CenterOnScreen();
+      // TransPic is created once and reused across level changes.
+      if (LAGD.TransPic == null) LAGD.TransPic = new TransitionPic();
+      DrawMainMenu();
+    }
+  }
+
+  public class EngineMarkerAttribute : Attribute
+  {
+  }
+}
