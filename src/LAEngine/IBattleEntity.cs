@@ -19,6 +19,6 @@ namespace LAEngine
         
         string Pname { get; set; }
         
-        PictureWPF PicC { get; set; }
+        PictureWPF CirclePic { get; set; }
     }
 }

@@ -222,7 +222,7 @@ namespace LAEngine
       ns.Buttons.b_exit.OnClick = ExitGame;
     }
     
-    public static void DrawConfirmMenu(string text, MenuAction confirm, MenuAction cancel)
+    public static void DrawConfirmMenu(string text, Callback confirm, Callback cancel)
     {
       var ns = new ConfirmMenu();
       // Confirm and cancel actions are kept so OnConfirm and OnCancel can run them.

@@ -1,5 +1,9 @@
 namespace LAEngine
 {
+    public delegate void Callback();
+    public delegate void ClickHandler();
+    public delegate void ButtonDeleter();
+
     public class ConfirmButtons
     {
         public LAButton b_confirm;

@@ -7,13 +7,15 @@ namespace LAEngine
 {
 	public sealed partial class LevelGrid : IEnumerable<levelGridRecord>
 	{
+		public levelGridRecord[] NullBasedArray;
+
 		public LevelGrid()
 		{
-			// Each row holds 27 cells; nh() runs on each slot in place because the records are
-			// value types.
+			// Each row holds 27 cells; ResetRecord() runs on each slot in place because the records
+			// are value types.
 			NullBasedArray = new levelGridRecord[27];
 			for (int i = 0; i < 27; i++)
-				NullBasedArray[i].nh();
+				NullBasedArray[i].ResetRecord();
 		}
     
 		public LevelGrid Clone()

@@ -930,6 +930,7 @@ namespace LAEngine
     {
         public const int LowerIndex = 0;
         public const int UpperIndex = 15;
+        public LevelGrid[] NullBasedArray;
         
         public levelGridArr()
         {
