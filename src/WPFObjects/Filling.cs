@@ -840,6 +840,8 @@ namespace LAEngine
             set
             {
                 isVisible = value;
+                // Shown or hidden at once, not only at the next frame change.
+                if (sprite != null) sprite.Visible = value;
             }
         }
         
@@ -1059,7 +1061,7 @@ namespace LAEngine
         static LAGD()
         {
             // Creates an empty grid so Grid is non-null before any assignment.
-            if (LAGD.llevelGrid == null)
+            if (LAGD.llevelGrid is null)
               LAGD.llevelGrid = new levelGridArr();
         }
     }
