@@ -62,12 +62,12 @@ namespace WPFObjects
         /// Read while an AnimMoveTo runs, this is where the object is at that moment.
         /// </summary>
         public Point LeftTop => GraphWPFBase.GraphWPFBase.Invoke(() => new Point(Canvas.GetLeft(gr), Canvas.GetTop(gr)));
-        public Point RightTop => new Point(LeftTop.X + Width, LeftTop.Y);
-        public Point RightBottom => new Point(LeftTop.X + Width, LeftTop.Y + Height);
+        public Point RightTop => LeftTop + new Vector(Width, 0);
+        public Point RightBottom => LeftTop + new Vector(Width, Height);
 
         public Point Center
         {
-            get { return new Point(LeftTop.X + Width / 2, LeftTop.Y + Height / 2); }
+            get { return LeftTop + new Vector(Width / 2, Height / 2); }
             set { MoveTo(value.X - Width / 2, value.Y - Height / 2); }
         }
 
