@@ -43,11 +43,6 @@ namespace WPFObjects
             GraphWPFBase.GraphWPFBase.MainCanvas.Children.Add(gr);
         }
 
-        internal void OnUi(Action a)
-        {
-            GraphWPFBase.GraphWPFBase.Invoke(a);
-        }
-
         public double Width => GraphWPFBase.GraphWPFBase.InvokeReal(() => ob.Width);
         public double Height => GraphWPFBase.GraphWPFBase.InvokeReal(() => ob.Height);
 
@@ -74,22 +69,22 @@ namespace WPFObjects
         public string Text
         {
             get { return GraphWPFBase.GraphWPFBase.Invoke(() => t.Text); }
-            set { OnUi(() => t.Text = value); }
+            set { WPFObjects.Redraw(() => t.Text = value); }
         }
 
         public string FontName
         {
-            set { OnUi(new FontFamilySetter(value) { Target = this }.ApplyFontFamily); }
+            set { WPFObjects.Redraw(new FontFamilySetter(value) { Target = this }.ApplyFontFamily); }
         }
 
         public Color FontColor
         {
-            set { OnUi(new ForegroundSetter(value) { Target = this }.ApplyForeground); }
+            set { WPFObjects.Redraw(new ForegroundSetter(value) { Target = this }.ApplyForeground); }
         }
 
         public double FontSize
         {
-            set { OnUi(() => t.FontSize = value); }
+            set { WPFObjects.Redraw(() => t.FontSize = value); }
         }
 
         /// <summary>
@@ -100,7 +95,7 @@ namespace WPFObjects
         {
             set
             {
-                OnUi(() =>
+                WPFObjects.Redraw(() =>
                 {
                     t.HorizontalAlignment = (HorizontalAlignment)((int)value % 3);
                     t.VerticalAlignment = (VerticalAlignment)((int)value / 3);
@@ -111,7 +106,7 @@ namespace WPFObjects
         public bool Visible
         {
             get { return GraphWPFBase.GraphWPFBase.Invoke(() => gr.Visibility == Visibility.Visible); }
-            set { OnUi(() => gr.Visibility = value ? Visibility.Visible : Visibility.Hidden); }
+            set { WPFObjects.Redraw(() => gr.Visibility = value ? Visibility.Visible : Visibility.Hidden); }
         }
 
         public void MoveTo(double x, double y)
@@ -124,7 +119,7 @@ namespace WPFObjects
         /// </summary>
         public void AnimMoveTo(double x, double y, double seconds)
         {
-            OnUi(() =>
+            WPFObjects.Redraw(() =>
             {
                 Slide(Canvas.LeftProperty, x, seconds);
                 Slide(Canvas.TopProperty, y, seconds);
@@ -140,17 +135,17 @@ namespace WPFObjects
 
         public void ToFront()
         {
-            OnUi(() => Panel.SetZIndex(gr, ++frontZ));
+            WPFObjects.Redraw(() => Panel.SetZIndex(gr, ++frontZ));
         }
 
         public void ToBack()
         {
-            OnUi(() => Panel.SetZIndex(gr, --backZ));
+            WPFObjects.Redraw(() => Panel.SetZIndex(gr, --backZ));
         }
 
         public void Destroy()
         {
-            OnUi(() => GraphWPFBase.GraphWPFBase.MainCanvas.Children.Remove(gr));
+            WPFObjects.Redraw(() => GraphWPFBase.GraphWPFBase.MainCanvas.Children.Remove(gr));
         }
     }
 
@@ -161,12 +156,12 @@ namespace WPFObjects
     {
         public string Caption
         {
-            set { GraphWPFBase.GraphWPFBase.Invoke(new Action(() => GraphWPFBase.GraphWPFBase.MainWindow.Title = value)); }
+            set { WPFObjects.Redraw(() => GraphWPFBase.GraphWPFBase.MainWindow.Title = value); }
         }
 
         public bool IsFixedSize
         {
-            set { GraphWPFBase.GraphWPFBase.Invoke(new Action(() => GraphWPFBase.GraphWPFBase.MainWindow.ResizeMode = value ? ResizeMode.NoResize : ResizeMode.CanResize)); }
+            set { WPFObjects.Redraw(() => GraphWPFBase.GraphWPFBase.MainWindow.ResizeMode = value ? ResizeMode.NoResize : ResizeMode.CanResize); }
         }
 
         /// <summary>
@@ -174,23 +169,23 @@ namespace WPFObjects
         /// </summary>
         public void SetSize(double w, double h)
         {
-            GraphWPFBase.GraphWPFBase.Invoke(new Action(() =>
+            WPFObjects.Redraw(() =>
             {
                 GraphWPFBase.GraphWPFBase.MainCanvas.Width = w;
                 GraphWPFBase.GraphWPFBase.MainCanvas.Height = h;
                 GraphWPFBase.GraphWPFBase.MainWindow.SizeToContent = SizeToContent.WidthAndHeight;
-            }));
+            });
         }
 
         public void CenterOnScreen()
         {
-            GraphWPFBase.GraphWPFBase.Invoke(new Action(() =>
+            WPFObjects.Redraw(() =>
             {
                 var win = GraphWPFBase.GraphWPFBase.MainWindow;
                 win.UpdateLayout();
                 win.Left = SystemParameters.WorkArea.Left + (SystemParameters.WorkArea.Width - win.ActualWidth) / 2;
                 win.Top = SystemParameters.WorkArea.Top + (SystemParameters.WorkArea.Height - win.ActualHeight) / 2;
-            }));
+            });
         }
     }
 
@@ -208,13 +203,13 @@ namespace WPFObjects
         {
             // Hooked on the UI thread; the handlers touch this class only when input comes, so
             // that thread never waits on this constructor.
-            GraphWPFBase.GraphWPFBase.Invoke(new Action(() =>
+            WPFObjects.Redraw(() =>
             {
                 var c = GraphWPFBase.GraphWPFBase.MainCanvas;
                 c.MouseDown += (s, e) => OnMouseDown?.Invoke(e.GetPosition(c).X, e.GetPosition(c).Y, Buttons(e));
                 c.MouseUp += (s, e) => OnMouseUp?.Invoke(e.GetPosition(c).X, e.GetPosition(c).Y, Buttons(e));
                 GraphWPFBase.GraphWPFBase.MainWindow.KeyDown += (s, e) => OnKeyDown?.Invoke(e.Key);
-            }));
+            });
         }
 
         internal static int Buttons(MouseEventArgs e)
