@@ -139,11 +139,12 @@ namespace LAEngine
         else if (curl[numGO]["__identifier"].ToString() == "TransitionMessage")
         {
           string txt = curl[numGO]["fieldInstances"][0]["__value"].ToString();
-          // The label is created but never stored, so it stays on screen after the level changes.
+          // The label is kept in LAGD so CloseLevel can remove it when the level changes.
           RectangleWPF rctx = new RectangleWPF(100, 100, 400, 100, Colors.Wheat);
           rctx.Text = txt;
           rctx.FontName = "Promocyja";
           rctx.TextAlignment = Alignment.Center;
+          LAGD.LevelLabel = rctx;
         }
         LAGD.Grid[Y].NullBasedArray[X] = curr;
       }
@@ -153,8 +154,8 @@ namespace LAEngine
     }
     
     /// <summary>
-    /// Shows the transition, then only when a level is loaded destroys its picture, clears enemy
-    /// points and resets the grid to an empty copy.
+    /// Shows the transition, then only when a level is loaded destroys its picture and label, clears
+    /// enemy points and resets the grid to an empty copy.
     /// </summary>
     public static void CloseLevel()
     {
@@ -163,6 +164,7 @@ namespace LAEngine
       if (LAGD.LevelPic != null)
       {
         LAGD.LevelPic.Destroy();
+        if (LAGD.LevelLabel != null) LAGD.LevelLabel.Destroy();
         PABCSystem.PABCSystem.Writeln('1');
         UseObject.ClearEnemyPointsList();
         PABCSystem.PABCSystem.Writeln('1');

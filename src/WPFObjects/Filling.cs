@@ -991,6 +991,7 @@ namespace LAEngine
         internal static IPlayerWorld pplayer;
         internal static levelGridArr llevelGrid;
         internal static WPFObjects.PictureWPF llevelPicture;
+        internal static WPFObjects.RectangleWPF llevelLabel;
         internal static WPFObjects.PictureWPF CCombatPic;
         internal static ITransitionPic ttransPic;
         public static void ResetState()
@@ -1031,6 +1032,18 @@ namespace LAEngine
             set
             {
                 llevelPicture = value;
+            }
+        }
+
+        public static WPFObjects.RectangleWPF LevelLabel
+        {
+            get
+            {
+                return llevelLabel;
+            }
+            set
+            {
+                llevelLabel = value;
             }
         }
 
