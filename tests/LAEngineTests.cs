@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using LAEngine;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -79,8 +80,16 @@ namespace LAEngine.Tests
             Assert.Equal("nextLevel", exit.objType);
             Assert.Equal("Level_1", exit.NextLevelName);
             var enemies = new UseObject();
+            UseObject.ClearEnemyPointsList();
             enemies.CreateEnemyPoint(new[] { "Skeleton", "TreeEnemy" }, 13, 8);
             Assert.Equal("EnemyPoint", enemies.objType);
+            new UseObject().CreateEnemyPoint(new[] { "Skeleton" }, 20, 14);
+            var player = (PlayerWorld)FormatterServices.GetUninitializedObject(typeof(PlayerWorld));
+            player.position.x = 11;
+            player.position.y = 8;
+            LAGD.Player = player;
+            Assert.Equal(2, UseObject.CalculateEnemyPoint());
+            LAGD.Player = null;
         }
 
         [Fact]

@@ -62,8 +62,8 @@ namespace LAEngine
         }
 
         /// <summary>
-        /// Distances are rounded to whole grid units; smallestDistance starts at 100, so farther
-        /// points never register as smallest.
+        /// Returns the distance to the nearest point, rounded to whole grid units; smallestDistance
+        /// starts at 100, so farther points never register as smallest and no points give 100.
         /// </summary>
         public static int CalculateEnemyPoint()
         {
@@ -83,9 +83,7 @@ namespace LAEngine
                 Console.WriteLine(smallestDistance);
             }
 
-            // Returns the distance to the last point in the list, not smallestDistance; with no
-            // points it returns 0.
-            return DistancePlayerEnemy;
+            return smallestDistance;
         }
         public static void ClearEnemyPointsList()
         {
