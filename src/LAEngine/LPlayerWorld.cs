@@ -98,9 +98,11 @@ namespace LAEngine
             // next is out of bounds
             if (GetX + deltaX < 0 || GetX + deltaX > 26 || GetY + deltaY < 0 || GetY + deltaY > 15)
             {
-                // When facing out of bounds, the mark reflects the player's own cell.
+                // When facing out of bounds, the mark reflects the player's own cell, and the checks
+                // below run on that cell.
                 useRect.Visible = LAGD.Grid[GetY].NullBasedArray[GetX].CanUse;
-                return;
+                deltaX = 0;
+                deltaY = 0;
             }
 
             // does not change grid object
@@ -214,8 +216,8 @@ namespace LAEngine
 
         protected internal void StopMoveTimer()
         {
-            // Throws if no move has ever been made, as moveTimer is still null.
-            moveTimer.Stop();
+            // moveTimer is null until the first move.
+            if (moveTimer != null) moveTimer.Stop();
         }
 
         public void UseGrid()
@@ -245,8 +247,8 @@ namespace LAEngine
 
         public void Destroy()
         {
-            // moveTimer is null until the first move, so calling this before any move throws.
-            moveTimer.Stop();
+            // moveTimer is null until the first move.
+            if (moveTimer != null) moveTimer.Stop();
             updateSprite.Stop();
             point.Destroy();
             useRect.Destroy();
