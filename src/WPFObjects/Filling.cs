@@ -1172,6 +1172,8 @@ namespace LAEngine
 
         public void Destroy()
         {
+            WPFObjects.WPFObjects.OnMouseDown -= SelectOnClick;
+            if (circlePic != null) circlePic.Destroy();
             Sprite.Destroy();
         }
 
@@ -1195,8 +1197,8 @@ namespace LAEngine
         public void Attack(IBattleEntity E)
         {
             // The damage is applied at once, not at the end of the animation. The sprite needs an
-            // anim named exactly "attack".
-            Sprite.PlayAnim("attack");
+            // anim named exactly "Attack", as both enemies add.
+            Sprite.PlayAnim("Attack");
             E.Damage(attackDmg);
         }
 
