@@ -16,7 +16,7 @@ namespace LAEngine
   {
     /// <summary>
     /// Blocks player movement, draws the combat backdrop and starts the battle on the player's
-    /// current cell; Escape clears the block again.
+    /// current cell; Escape clears the block again and removes the battle.
     /// </summary>
     public static void CombatField()
     {
@@ -24,11 +24,13 @@ namespace LAEngine
       LAGD.CombatPic = new PictureWPF(0, 0, "data\\levels\\LALevels\\png\\CombatField.png");
       LAGD.Grid[LAGD.Player.GetY].NullBasedArray[LAGD.Player.GetX].GridObject.StartBattle();
       // Both buttons share the same position and images; only the first wires a handler that ends
-      // the battle.
+      // the battle and removes both.
       var bb = new LAButton(576, 480, "play.png", "playpress.png");
       bb.OnClick += DefeatAllEnemies;
       var b_back = new LAButton(576, 480, "play.png", "playpress.png");
       b_back.OnClick += IgnoreClick;
+      bb.OnClick += bb.Destroy;
+      bb.OnClick += b_back.Destroy;
     }
 
     /// <summary>
@@ -92,10 +94,11 @@ namespace LAEngine
       var loader = new LALoader("data/levels/LALevels.ldtk");
       int i;
       // pi is the last index; if no identifier matches, the loop ends with i == pi, so the last
-      // level loads.
+      // level loads, picture included.
       int pi = loader.GetValue<JToken>("$.levels").Count() - 1;
       for (i = 0; i < pi; i++)
         if (loader.GetValue<string>($"$.levels[{i}].identifier") == lname) break;
+      lname = loader.GetValue<string>($"$.levels[{i}].identifier");
       // Only the first layer's entities are read.
       var curl = loader.GetValue<JToken>($"$.levels[{i}].layerInstances[0].entityInstances");
       int countOfObj = curl.Count() - 1;
@@ -183,6 +186,9 @@ namespace LAEngine
     public static void Escape() 
     {
       LAGD.Player.isBlocked = false;
+      LAGD.CombatPic.Destroy();
+      foreach (var e in BattleProcessor.EnemyList)
+        e.Destroy();
     }
     
     public static void DefeatAllEnemies()
