@@ -988,12 +988,12 @@ namespace LAEngine
     /// </summary>
     public static class LAGD
     {
-        internal static IPlayerWorld pplayer;
-        internal static levelGridArr llevelGrid;
-        internal static WPFObjects.PictureWPF llevelPicture;
-        internal static WPFObjects.RectangleWPF llevelLabel;
-        internal static WPFObjects.PictureWPF CCombatPic;
-        internal static ITransitionPic ttransPic;
+        internal static IPlayerWorld player;
+        internal static levelGridArr levelGrid;
+        internal static WPFObjects.PictureWPF levelPicture;
+        internal static WPFObjects.RectangleWPF levelLabel;
+        internal static WPFObjects.PictureWPF combatPic;
+        internal static ITransitionPic transPic;
         public static void ResetState()
         {
         }
@@ -1002,11 +1002,11 @@ namespace LAEngine
         {
             get
             {
-                return pplayer;
+                return player;
             }
             set
             {
-                pplayer = value;
+                player = value;
             }
         }
 
@@ -1014,12 +1014,12 @@ namespace LAEngine
         {
             get
             {
-                return llevelGrid;
+                return levelGrid;
             }
             set
             {
                 // The setter stores a clone, while the getter returns the shared instance itself.
-                llevelGrid = value.Clone();
+                levelGrid = value.Clone();
             }
         }
 
@@ -1027,11 +1027,11 @@ namespace LAEngine
         {
             get
             {
-                return llevelPicture;
+                return levelPicture;
             }
             set
             {
-                llevelPicture = value;
+                levelPicture = value;
             }
         }
 
@@ -1039,11 +1039,11 @@ namespace LAEngine
         {
             get
             {
-                return llevelLabel;
+                return levelLabel;
             }
             set
             {
-                llevelLabel = value;
+                levelLabel = value;
             }
         }
 
@@ -1051,11 +1051,11 @@ namespace LAEngine
         {
             get
             {
-                return CCombatPic;
+                return combatPic;
             }
             set
             {
-                CCombatPic = value;
+                combatPic = value;
             }
         }
 
@@ -1063,19 +1063,19 @@ namespace LAEngine
         {
             get
             {
-                return ttransPic;
+                return transPic;
             }
             set
             {
-                ttransPic = value;
+                transPic = value;
             }
         }
         
         static LAGD()
         {
             // Creates an empty grid so Grid is non-null before any assignment.
-            if (LAGD.llevelGrid is null)
-              LAGD.llevelGrid = new levelGridArr();
+            if (LAGD.levelGrid is null)
+              LAGD.levelGrid = new levelGridArr();
         }
     }
 
@@ -1085,8 +1085,8 @@ namespace LAEngine
         /// The enemy list and the selection are static and shared by all BattleProcessor instances
         /// and entities.
         /// </summary>
-        internal static IBattleEntity[] ListEnemy;
-        internal static IBattleEntity SLEnemy;
+        internal static IBattleEntity[] enemyList;
+        internal static IBattleEntity selected;
         public void ResetState()
         {
         }
@@ -1095,11 +1095,11 @@ namespace LAEngine
         {
             get
             {
-                return ListEnemy;
+                return enemyList;
             }
             set
             {
-                ListEnemy = value;
+                enemyList = value;
             }
         }
 
@@ -1107,11 +1107,11 @@ namespace LAEngine
         {
             get
             {
-                return SLEnemy;
+                return selected;
             }
             set
             {
-                SLEnemy = value;
+                selected = value;
             }
         }
         
@@ -1136,7 +1136,7 @@ namespace LAEngine
         internal int agility;
         internal int actionPoint;
         internal LSprite Sprite;
-        internal bool LockThis;
+        internal bool thisLock;
         internal WPFObjects.PictureWPF circlePic;
         public void EnsureName()
         {
@@ -1153,13 +1153,13 @@ namespace LAEngine
             	PABCSystem.PABCSystem.Writeln(Pname);
                 // The previous selection loses its circle and its lock before this entity takes
                 // over.
-                if (BattleProcessor.SLEnemy!=null){BattleProcessor.SLEnemy.CirclePic.Destroy();BattleProcessor.SLEnemy.ThisLock=false;}
+                if (BattleProcessor.selected!=null){BattleProcessor.selected.CirclePic.Destroy();BattleProcessor.selected.ThisLock=false;}
             	PABCSystem.PABCSystem.Writeln(Sprite.Pos);
               	// The circle is placed relative to the sprite centre, which already includes
               	// SetPos's 24 px shift.
               	CirclePic = new PictureWPF(Sprite.Pos.X-20,Sprite.Pos.Y+50,"img\\enemy\\circle.png");
               	ThisLock=true;
-              	BattleProcessor.SLEnemy = this ;
+              	BattleProcessor.selected = this ;
             }      
         }
 
@@ -1218,11 +1218,11 @@ namespace LAEngine
         {
             get
             {
-                return LockThis;
+                return thisLock;
             }
             set
             {
-                LockThis = value;
+                thisLock = value;
             }
         }
 
