@@ -25,12 +25,12 @@ namespace LAEngine
       LAGD.Grid[LAGD.Player.GetY].NullBasedArray[LAGD.Player.GetX].GridObject.StartBattle();
       // Both buttons share the same position and images; only the first wires a handler that ends
       // the battle and removes both.
-      var bb = new LAButton(576, 480, "play.png", "playpress.png");
-      bb.OnClick += DefeatAllEnemies;
+      var b_play = new LAButton(576, 480, "play.png", "playpress.png");
+      b_play.OnClick += DefeatAllEnemies;
       var b_back = new LAButton(576, 480, "play.png", "playpress.png");
       b_back.OnClick += IgnoreClick;
-      bb.OnClick += bb.Destroy;
-      bb.OnClick += b_back.Destroy;
+      b_play.OnClick += b_play.Destroy;
+      b_play.OnClick += b_back.Destroy;
     }
 
     /// <summary>
@@ -47,9 +47,9 @@ namespace LAEngine
     /// </summary>
     public static void ChangePicture(ref PictureWPF from, string too)
     {
-      var lasp = from;
-      from = new PictureWPF(lasp.LeftTop, too);
-      lasp.Destroy();
+      var old = from;
+      from = new PictureWPF(old.LeftTop, too);
+      old.Destroy();
     }
   
     /// <summary>
@@ -93,63 +93,62 @@ namespace LAEngine
     {
       var loader = new LALoader("data/levels/LALevels.ldtk");
       int i;
-      // pi is the last index; if no identifier matches, the loop ends with i == pi, so the last
-      // level loads, picture included.
-      int pi = loader.GetValue<JToken>("$.levels").Count() - 1;
-      for (i = 0; i < pi; i++)
+      // last is the final level's index; if no identifier matches, the loop ends with i == last,
+      // so that level loads, picture included.
+      int last = loader.GetValue<JToken>("$.levels").Count() - 1;
+      for (i = 0; i < last; i++)
         if (loader.GetValue<string>($"$.levels[{i}].identifier") == lname) break;
       lname = loader.GetValue<string>($"$.levels[{i}].identifier");
       // Only the first layer's entities are read.
-      var curl = loader.GetValue<JToken>($"$.levels[{i}].layerInstances[0].entityInstances");
-      int countOfObj = curl.Count() - 1;
+      var entities = loader.GetValue<JToken>($"$.levels[{i}].layerInstances[0].entityInstances");
+      int countOfObj = entities.Count() - 1;
       for (int numGO = 0; numGO <= countOfObj; numGO++)
       {
-        int X = (int)curl[numGO]["__grid"][0];
-        int Y = (int)curl[numGO]["__grid"][1];
+        int X = (int)entities[numGO]["__grid"][0];
+        int Y = (int)entities[numGO]["__grid"][1];
         // Grid is indexed row first, then column. The record is changed on a copy and written back
         // at the end of the loop.
-        var curr = LAGD.Grid[Y].NullBasedArray[X];
+        var cell = LAGD.Grid[Y].NullBasedArray[X];
         
-        if (curl[numGO]["__identifier"].ToString() == "Wall") curr.CantGet = true;
-        else if (curl[numGO]["__identifier"].ToString() == "SpawnPoint")
+        if (entities[numGO]["__identifier"].ToString() == "Wall") cell.CantGet = true;
+        else if (entities[numGO]["__identifier"].ToString() == "SpawnPoint")
         {
           if (LAGD.Player == null) LAGD.Player = new PlayerWorld(X, Y);
           else LAGD.Player.SetPos(X, Y);
         }
-        else if (curl[numGO]["__identifier"].ToString() == "MessageObject")
+        else if (entities[numGO]["__identifier"].ToString() == "MessageObject")
         {
-          var crf = curl[numGO]["fieldInstances"];
+          var fields = entities[numGO]["fieldInstances"];
           // The flag is compared as text; only the exact string "False" makes the message cell
           // impassable.
-          if (crf[1]["__value"].ToString() == "False")
-            curr.CantGet = true;
-          curr.CanUse = true;
-          curr.GridObject = new UseObject();
-          curr.GridObject.CreateMessage(crf[0]["__value"].ToObject<string[]>());
+          if (fields[1]["__value"].ToString() == "False")
+            cell.CantGet = true;
+          cell.CanUse = true;
+          cell.GridObject = new UseObject();
+          cell.GridObject.CreateMessage(fields[0]["__value"].ToObject<string[]>());
         }
-        else if (curl[numGO]["__identifier"].ToString() == "NextLevel")
+        else if (entities[numGO]["__identifier"].ToString() == "NextLevel")
         {
-          curr.CanUse = true;
-          curr.GridObject = new UseObject();
-          string bsf = curl[numGO]["fieldInstances"][0]["__value"].ToString();
-          curr.GridObject.CreateNextLevel(bsf);
+          cell.CanUse = true;
+          cell.GridObject = new UseObject();
+          cell.GridObject.CreateNextLevel(entities[numGO]["fieldInstances"][0]["__value"].ToString());
         }
-        else if (curl[numGO]["__identifier"].ToString() == "EnemyPoint")
+        else if (entities[numGO]["__identifier"].ToString() == "EnemyPoint")
         {
-          curr.GridObject = new UseObject();
-          curr.GridObject.CreateEnemyPoint(curl[numGO]["fieldInstances"][0]["__value"].ToObject<string[]>(), X, Y);
+          cell.GridObject = new UseObject();
+          cell.GridObject.CreateEnemyPoint(entities[numGO]["fieldInstances"][0]["__value"].ToObject<string[]>(), X, Y);
         }
-        else if (curl[numGO]["__identifier"].ToString() == "TransitionMessage")
+        else if (entities[numGO]["__identifier"].ToString() == "TransitionMessage")
         {
-          string txt = curl[numGO]["fieldInstances"][0]["__value"].ToString();
+          string txt = entities[numGO]["fieldInstances"][0]["__value"].ToString();
           // The label is kept in LAGD so CloseLevel can remove it when the level changes.
-          RectangleWPF rctx = new RectangleWPF(100, 100, 400, 100, Colors.Wheat);
-          rctx.Text = txt;
-          rctx.FontName = "Promocyja";
-          rctx.TextAlignment = Alignment.Center;
-          LAGD.LevelLabel = rctx;
+          RectangleWPF label = new RectangleWPF(100, 100, 400, 100, Colors.Wheat);
+          label.Text = txt;
+          label.FontName = "Promocyja";
+          label.TextAlignment = Alignment.Center;
+          LAGD.LevelLabel = label;
         }
-        LAGD.Grid[Y].NullBasedArray[X] = curr;
+        LAGD.Grid[Y].NullBasedArray[X] = cell;
       }
       // The level image is pushed behind everything drawn while loading.
       LAGD.LevelPic = new PictureWPF(0, 0, $"data/levels/LALevels/png/{lname}.png");
@@ -206,60 +205,60 @@ namespace LAEngine
 
     public static void DrawMainMenu()
     {
-      var ns = new MainMenuController();
-      ns.Buttons = new MainMenuButtons(null, null, null, null, null);
-      ns.loader = new LALoader("data/userdata.json");
-      ns.Buttons.b_continue = new LAButton(32, 694, "rect_menu_wide.png", "rect_menu_wide_click.png");
-      ns.Buttons.b_continue.Text = "ПРОДОЛЖИТЬ";
-      ns.Buttons.b_startNew = new LAButton(345, 694, "rect_menu_wide.png", "rect_menu_wide_click.png");
-      ns.Buttons.b_startNew.Text = "НОВАЯ ИГРА";
-      ns.Buttons.b_rules = new LAButton(656, 694, "rect_menu_short.png", "rect_menu_short_click.png");
-      ns.Buttons.b_rules.Text = "ПРАВИЛА";
-      ns.Buttons.b_about = new LAButton(864, 694, "rect_menu_short.png", "rect_menu_short_click.png");
-      ns.Buttons.b_about.Text = "О ПРОЕКТЕ";
-      ns.Buttons.b_exit = new LAButton(1072, 694, "rect_menu_short.png", "rect_menu_short_click.png");
-      ns.Buttons.b_exit.Text = "ВЫХОД";
+      var menu = new MainMenuController();
+      menu.Buttons = new MainMenuButtons(null, null, null, null, null);
+      menu.loader = new LALoader("data/userdata.json");
+      menu.Buttons.b_continue = new LAButton(32, 694, "rect_menu_wide.png", "rect_menu_wide_click.png");
+      menu.Buttons.b_continue.Text = "ПРОДОЛЖИТЬ";
+      menu.Buttons.b_startNew = new LAButton(345, 694, "rect_menu_wide.png", "rect_menu_wide_click.png");
+      menu.Buttons.b_startNew.Text = "НОВАЯ ИГРА";
+      menu.Buttons.b_rules = new LAButton(656, 694, "rect_menu_short.png", "rect_menu_short_click.png");
+      menu.Buttons.b_rules.Text = "ПРАВИЛА";
+      menu.Buttons.b_about = new LAButton(864, 694, "rect_menu_short.png", "rect_menu_short_click.png");
+      menu.Buttons.b_about.Text = "О ПРОЕКТЕ";
+      menu.Buttons.b_exit = new LAButton(1072, 694, "rect_menu_short.png", "rect_menu_short_click.png");
+      menu.Buttons.b_exit.Text = "ВЫХОД";
 
       // Each handler's OnClick is assigned, not added, so redrawing the menu replaces earlier
       // handlers.
-      ns.delButtons = ns.DestroyButtons;
-      ns.Buttons.b_continue.OnClick = ns.ContinueGame;
-      ns.Buttons.b_startNew.OnClick = ns.ConfirmNewGame;
-      ns.Buttons.b_rules.OnClick = ns.ShowRules;
-      ns.Buttons.b_about.OnClick = OnAboutClick;
-      ns.Buttons.b_exit.OnClick = ExitGame;
+      menu.delButtons = menu.DestroyButtons;
+      menu.Buttons.b_continue.OnClick = menu.ContinueGame;
+      menu.Buttons.b_startNew.OnClick = menu.ConfirmNewGame;
+      menu.Buttons.b_rules.OnClick = menu.ShowRules;
+      menu.Buttons.b_about.OnClick = OnAboutClick;
+      menu.Buttons.b_exit.OnClick = ExitGame;
     }
     
     public static void DrawConfirmMenu(string text, Callback confirm, Callback cancel)
     {
-      var ns = new ConfirmMenu();
+      var menu = new ConfirmMenu();
       // Confirm and cancel actions are kept so OnConfirm and OnCancel can run them.
-      ns.Buttons = new ConfirmButtons(null, null, confirm, cancel);
-      ns.r_body = new PictureWPF(384, 280, "img\\ui\\rect_confirm.png");
-      ns.r_body.Text = text;
-      ns.r_body.FontName = "GranaPadano";
-      ns.r_body.FontColor = WPFObjects.WPFObjects.ARGB(255, 255, 214, 0);
-      ns.r_body.FontSize = 32;
-      ns.r_body.TextAlignment = Alignment.Center;
-      ns.Buttons.b_confirm = new LAButton(384, 424, "rect_menu_rules_wide.png", "rect_menu_rules_wide_click.png");
-      ns.Buttons.b_confirm.Text = "ОК";
-      ns.Buttons.b_cancel = new LAButton(656, 424, "rect_menu_rules_wide.png", "rect_menu_rules_wide_click.png");
-      ns.Buttons.b_cancel.Text = "ОТМЕНА";
+      menu.Buttons = new ConfirmButtons(null, null, confirm, cancel);
+      menu.r_body = new PictureWPF(384, 280, "img\\ui\\rect_confirm.png");
+      menu.r_body.Text = text;
+      menu.r_body.FontName = "GranaPadano";
+      menu.r_body.FontColor = WPFObjects.WPFObjects.ARGB(255, 255, 214, 0);
+      menu.r_body.FontSize = 32;
+      menu.r_body.TextAlignment = Alignment.Center;
+      menu.Buttons.b_confirm = new LAButton(384, 424, "rect_menu_rules_wide.png", "rect_menu_rules_wide_click.png");
+      menu.Buttons.b_confirm.Text = "ОК";
+      menu.Buttons.b_cancel = new LAButton(656, 424, "rect_menu_rules_wide.png", "rect_menu_rules_wide_click.png");
+      menu.Buttons.b_cancel.Text = "ОТМЕНА";
 
-      ns.Buttons.b_confirm.OnClick = ns.OnConfirm;
-      ns.Buttons.b_cancel.OnClick = ns.OnCancel;
+      menu.Buttons.b_confirm.OnClick = menu.OnConfirm;
+      menu.Buttons.b_cancel.OnClick = menu.OnCancel;
     }
 
     public static void DrawRulesMenu()
     {
-      var ns = new NavigationButtons(null, null, null);
-      ns.b_prev = new LAButton(309, 598, "rect_menu_rules_wide.png", "rect_menu_rules_wide_click.png");
-      ns.b_prev.Text = "ПРЕДЫДУЩИЙ";
-      ns.b_back = new LAButton(581, 598, "rect_menu_rules_short.png", "rect_menu_rules_short_click.png");
-      ns.b_back.Text = "В МЕНЮ";
-      ns.b_next = new LAButton(731, 598, "rect_menu_rules_wide.png", "rect_menu_rules_wide_click.png");
-      ns.b_next.Text = "СЛЕДУЮЩИЙ";
-      ns.b_back.OnClick = ns.ReturnToMainMenu;
+      var buttons = new NavigationButtons(null, null, null);
+      buttons.b_prev = new LAButton(309, 598, "rect_menu_rules_wide.png", "rect_menu_rules_wide_click.png");
+      buttons.b_prev.Text = "ПРЕДЫДУЩИЙ";
+      buttons.b_back = new LAButton(581, 598, "rect_menu_rules_short.png", "rect_menu_rules_short_click.png");
+      buttons.b_back.Text = "В МЕНЮ";
+      buttons.b_next = new LAButton(731, 598, "rect_menu_rules_wide.png", "rect_menu_rules_wide_click.png");
+      buttons.b_next.Text = "СЛЕДУЮЩИЙ";
+      buttons.b_back.OnClick = buttons.ReturnToMainMenu;
     }
     
     public static void OnAboutClick()

@@ -20,7 +20,7 @@ namespace LAEngine
         internal int messageCount;
         internal string levelName;
         internal Timers.Timer messageTimer;
-        internal string[] EnemyPoint;
+        internal string[] enemyNames;
         /// <summary>
         /// Static and shared across all objects; ClearEnemyPointsList must run between levels or
         /// old points remain.
@@ -55,7 +55,7 @@ namespace LAEngine
             Console.WriteLine(ArrayEnemy);
             typeObject = "EnemyPoint";
 
-            EnemyPoint = ArrayEnemy;
+            enemyNames = ArrayEnemy;
 
             enemyPoints.Add(new System.Windows.Point(X, Y));
 
@@ -93,11 +93,11 @@ namespace LAEngine
         public void StartBattle()
         {
             UseObject self = this;
-            // The array is sized to EnemyPoint, but only indexes 0 to 4 have slots, so a sixth
+            // The array is sized to enemyNames, but only indexes 0 to 4 have slots, so a sixth
             // entry stays null.
-            BattleProcessor.EnemyList = new IBattleEntity[EnemyPoint.Length];
+            BattleProcessor.EnemyList = new IBattleEntity[enemyNames.Length];
 
-            for (int index = 0; index < EnemyPoint.Length; index++)
+            for (int index = 0; index < enemyNames.Length; index++)
             {
                 // Fixed battle slots, in grid units: first (12,4), then (15,2), (9,2), (6,4),
                 // (18,4).
@@ -126,19 +126,19 @@ namespace LAEngine
         public void CreateEnemy(int Index, int X, int Y)
         {
             // Names other than "Skeleton" or "TreeEnemy" leave a null entry in EnemyList.
-            BattleEntity _BattleEntity = null;
+            BattleEntity enemy = null;
 
-            if (EnemyPoint[Index] == "Skeleton")
+            if (enemyNames[Index] == "Skeleton")
             {
-                _BattleEntity = new SkeletonEnemy(X, Y);
+                enemy = new SkeletonEnemy(X, Y);
 
             }
-            else if (EnemyPoint[Index] == "TreeEnemy")
+            else if (enemyNames[Index] == "TreeEnemy")
             {
-                _BattleEntity = new TreeEnemy(X, Y);
+                enemy = new TreeEnemy(X, Y);
             }
 
-            BattleProcessor.EnemyList[Index] = _BattleEntity;
+            BattleProcessor.EnemyList[Index] = enemy;
         }
 
         public void CreateNextLevel(string levelName)

@@ -356,11 +356,11 @@ namespace WPFObjects
         
         internal System.Windows.Media.Imaging.BitmapImage CreateBitmapImage(string fname)
         {
-            var BI = new System.Windows.Media.Imaging.BitmapImage(new Uri(fname, UriKind.Relative));
-            return BI;
+            var bitmap = new System.Windows.Media.Imaging.BitmapImage(new Uri(fname, UriKind.Relative));
+            return bitmap;
         }
         
-        internal void Rest(double x, double y, double w, double h, System.Windows.Media.Imaging.BitmapImage b)
+        internal void InitImage(double x, double y, double w, double h, System.Windows.Media.Imaging.BitmapImage b)
         {
             var img = new System.Windows.Controls.Image();
             img.Source = b;
@@ -371,10 +371,10 @@ namespace WPFObjects
         
         internal void InitOb2(double x, double y, string fname)
         {
-            var BI = CreateBitmapImage(fname);
+            var bitmap = CreateBitmapImage(fname);
             // Without an explicit size, the picture uses the bitmap's pixel size, not its
             // DPI-scaled size.
-            Rest(x, y, BI.PixelWidth, BI.PixelHeight, BI);
+            InitImage(x, y, bitmap.PixelWidth, bitmap.PixelHeight, bitmap);
         }
         
         /// <summary>
@@ -388,8 +388,8 @@ namespace WPFObjects
         
         internal void InitOb3(double x, double y, double w, double h, string fname)
         {
-            var BI = CreateBitmapImage(fname);
-            Rest(x, y, w, h, BI);
+            var bitmap = CreateBitmapImage(fname);
+            InitImage(x, y, w, h, bitmap);
         }
         
         /// <summary>
@@ -428,13 +428,13 @@ namespace WPFObjects
         
         internal void InitObHidden(double x, double y, string fname)
         {
-            var BI = CreateBitmapImage(fname);
+            var bitmap = CreateBitmapImage(fname);
             var img = new System.Windows.Controls.Image();
-            img.Source = BI;
-            img.Width = BI.PixelWidth;
-            img.Height = BI.PixelHeight;
+            img.Source = bitmap;
+            img.Width = bitmap.PixelWidth;
+            img.Height = bitmap.PixelHeight;
             // Same as InitOb2, but passes true as the last InitOb argument.
-            InitOb(x, y, BI.PixelWidth, BI.PixelHeight, img, true, true);
+            InitOb(x, y, bitmap.PixelWidth, bitmap.PixelHeight, img, true, true);
         }
         
         internal PictureWPF(bool Hidden, double x, double y, string fname)
@@ -545,7 +545,7 @@ namespace LAEngine
 
         public ClickHandler OnClick;
 
-        internal void ClickedSprite(double x, double y, int mousebutton)
+        internal void PressSprite(double x, double y, int mousebutton)
         {
             if (Picture == null) return;
             // A left press, or any press while not already pressed, starts a click only if it
@@ -559,7 +559,7 @@ namespace LAEngine
               }
         }
         
-        internal void ProcessSprite(double x, double y, int mousebutton)
+        internal void ReleaseSprite(double x, double y, int mousebutton)
         {
             if (Picture == null) return;
             // Any release restores the idle image. The caption is reapplied after each image
@@ -608,8 +608,8 @@ namespace LAEngine
             this.clickPic = $"img\\ui\\{clickPic}";
             this.Picture = new WPFObjects.PictureWPF(x, y, this.idlePic);
             // The button stays subscribed to the shared mouse events until Destroy.
-            WPFObjects.WPFObjects.OnMouseDown += ClickedSprite;
-            WPFObjects.WPFObjects.OnMouseUp += ProcessSprite;
+            WPFObjects.WPFObjects.OnMouseDown += PressSprite;
+            WPFObjects.WPFObjects.OnMouseUp += ReleaseSprite;
         }
         
         /// <summary>
@@ -619,8 +619,8 @@ namespace LAEngine
         {
             // A second Destroy does nothing because Picture is already null.
             if (Picture == null) return;
-            WPFObjects.WPFObjects.OnMouseDown -= ClickedSprite;
-            WPFObjects.WPFObjects.OnMouseUp -= ProcessSprite;
+            WPFObjects.WPFObjects.OnMouseDown -= PressSprite;
+            WPFObjects.WPFObjects.OnMouseUp -= ReleaseSprite;
             Picture.Destroy();
             Picture = null;
         }
