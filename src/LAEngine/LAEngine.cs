@@ -73,9 +73,7 @@ namespace LAEngine
     /// </summary>
     public static string[] LoadSprite(string sname)
     {
-      string[] fullarr = new string[1];
-      fullarr[0] = $"img/{sname}.png";
-      return fullarr;
+      return new[] { $"img/{sname}.png" };
     }
       
     /// <summary>
@@ -161,7 +159,6 @@ namespace LAEngine
     /// </summary>
     public static void CloseLevel()
     {
-      var lag = new levelGridArr();
       LAGD.TransPic.Show();
       if (LAGD.LevelPic != null)
       {
@@ -170,7 +167,7 @@ namespace LAEngine
         PABCSystem.PABCSystem.Writeln('1');
         UseObject.ClearEnemyPointsList();
         PABCSystem.PABCSystem.Writeln('1');
-        LAGD.Grid = lag.Clone();
+        LAGD.Grid = new levelGridArr();
       }
     }
 

@@ -117,7 +117,7 @@ namespace LAEngine
         /// </summary>
         public void ConfirmNewGame()
         {
-            LAEngine.DrawConfirmMenu("ВЫ УВЕРЕНЫ?", new Callback(StartNewGame), new Callback(ShowMainMenu));
+            LAEngine.DrawConfirmMenu("ВЫ УВЕРЕНЫ?", StartNewGame, ShowMainMenu);
             delButtons.Invoke();
         }
         /// <summary>

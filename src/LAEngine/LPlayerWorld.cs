@@ -165,18 +165,16 @@ namespace LAEngine
         /// </summary>
         public void SetPos(int x, int y)
         {
-            PlayerWorld self = this;
             position.x = x;
             position.y = y;
             point.AnimMoveTo(x * 48, y * 48, 0);
 
             sprite.PlayAnim("idledown");
-            self.CheckGridUse();
+            CheckGridUse();
         }
 
         public void MoveOn(int x, int y, string dir)
         {
-            PlayerWorld self = this;
             // No moving while a dialogue is open.
             if (isUsing) return;
 
@@ -187,7 +185,7 @@ namespace LAEngine
             if (moveTimer != null && moveTimer.Enabled) return;
 
             // check wall
-            if (self.GetX + x < 0 || self.GetX + x > 26 || self.GetY + y < 0 || self.GetY + y > 15 || LAGD.Grid[self.GetY + y].NullBasedArray[self.GetX + x].CantGet)
+            if (GetX + x < 0 || GetX + x > 26 || GetY + y < 0 || GetY + y > 15 || LAGD.Grid[GetY + y].NullBasedArray[GetX + x].CantGet)
             {
                 // A blocked step only turns the player to face that way.
                 sprite.PlayAnim("rotate" + dir);
@@ -200,7 +198,7 @@ namespace LAEngine
                 // below drops input until then.
                 position.x += x;
                 position.y += y;
-                point.AnimMoveTo(self.GetX * 48, self.GetY * 48, 0.64);
+                point.AnimMoveTo(GetX * 48, GetY * 48, 0.64);
 
 
                 // block movement for 0.64s
@@ -211,7 +209,7 @@ namespace LAEngine
                 moveTimer.Start();
             }
 
-            self.CheckGridUse();
+            CheckGridUse();
         }
 
         protected internal void StopMoveTimer()

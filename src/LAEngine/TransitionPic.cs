@@ -15,8 +15,7 @@ namespace LAEngine
         }
 
         public void Show() {
-            TransitionPic self = this;
-            self.Show("Для продолжения нажмите SPACE");
+            Show("Для продолжения нажмите SPACE");
         }
         public void Show(string message) {
             // timer message
@@ -36,11 +35,10 @@ namespace LAEngine
             timers.DelayTimer.Start();
         }
         public void Hide() {
-            TransitionPic self = this;
             // Throws if no player exists, though Show allows one to be missing.
             LAGD.Player.isBlocked = false;
-            self.isCanHide = false;
-            self.pic.Visible = false;
+            isCanHide = false;
+            pic.Visible = false;
         }
         public void ToFront() { if (pic != null) pic.ToFront(); }
         internal bool isCanHide;

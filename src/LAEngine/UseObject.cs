@@ -92,7 +92,6 @@ namespace LAEngine
 
         public void StartBattle()
         {
-            UseObject self = this;
             // The array is sized to enemyNames, but only indexes 0 to 4 have slots, so a sixth
             // entry stays null.
             BattleProcessor.EnemyList = new IBattleEntity[enemyNames.Length];
@@ -104,19 +103,19 @@ namespace LAEngine
                 switch (index + 1)
                 {
                     case 1:
-                        self.CreateEnemy(index, 12, 4);
+                        CreateEnemy(index, 12, 4);
                         break;
                     case 2:
-                        self.CreateEnemy(index, 15, 2);
+                        CreateEnemy(index, 15, 2);
                         break;
                     case 3:
-                        self.CreateEnemy(index, 9, 2);
+                        CreateEnemy(index, 9, 2);
                         break;
                     case 4:
-                        self.CreateEnemy(index, 6, 4);
+                        CreateEnemy(index, 6, 4);
                         break;
                     case 5:
-                        self.CreateEnemy(index, 18, 4);
+                        CreateEnemy(index, 18, 4);
                         break;
                 }
 

@@ -117,9 +117,8 @@ namespace WPFObjects
         public void ApplyScale()
         {
             // One value scales both axes equally.
-            var result = new Tuple<double,double>(value, value);
-            Target.sca.ScaleX = result.Item1;
-            Target.sca.ScaleY = result.Item2;
+            Target.sca.ScaleX = value;
+            Target.sca.ScaleY = value;
         }
         
         protected internal ScaleSetter()
@@ -356,8 +355,7 @@ namespace WPFObjects
         
         internal System.Windows.Media.Imaging.BitmapImage CreateBitmapImage(string fname)
         {
-            var bitmap = new System.Windows.Media.Imaging.BitmapImage(new Uri(fname, UriKind.Relative));
-            return bitmap;
+            return new System.Windows.Media.Imaging.BitmapImage(new Uri(fname, UriKind.Relative));
         }
         
         internal void InitImage(double x, double y, double w, double h, System.Windows.Media.Imaging.BitmapImage b)
@@ -482,7 +480,7 @@ namespace LAEngine
         {
             TL val = default(TL);
             // key is a SelectToken path, so dotted and indexed paths reach nested values.
-            JToken v = jObj.SelectToken(key);;
+            JToken v = jObj.SelectToken(key);
             // A missing key prints a message and returns default(TL) instead of throwing.
             if (v == null)
             {
@@ -495,7 +493,7 @@ namespace LAEngine
 
         public void SetValue<TL>(string key, TL val)
         {
-            JToken v = JToken.FromObject(val as object);
+            JToken v = JToken.FromObject(val);
             JToken tkn = jObj.SelectToken(key);
             // Only existing tokens are replaced. A missing key is reported and nothing is added.
             if (tkn == null)
@@ -708,7 +706,7 @@ namespace LAEngine
         
         internal void ChangeSprite()
         {
-            WPFObjects.WPFObjects.Redraw(new Action(RecreatePicture));
+            WPFObjects.WPFObjects.Redraw(RecreatePicture);
             // Visibility is set on whatever picture sprite holds after the redraw, since
             // RecreatePicture replaces it.
             sprite.Visible = isVisible;
@@ -764,8 +762,8 @@ namespace LAEngine
             Visible = true;
             // Tile coordinates become pixels at 48 per tile. The picture is first made at this
             // point and then re-centred by SetPos.
-            position.X = (x * 48);;
-            position.Y = (y * 48);;
+            position.X = x * 48;
+            position.Y = y * 48;
             this.anims = new Dictionary<string, spriteInfo>();
             AddAnim(aname, frames, speed, looped);
             sprite = new WPFObjects.PictureWPF(position, anims[aname].frames[0]);
@@ -967,14 +965,14 @@ namespace LAEngine
         public static bool operator == (levelGridArr a, levelGridArr b)
         {
             for (int i = LowerIndex; i <= UpperIndex; i++)
-              if (a.NullBasedArray[i].Clone() != b.NullBasedArray[i].Clone()) return false;
+              if (a.NullBasedArray[i] != b.NullBasedArray[i]) return false;
             return true;
         }
         
         public static bool operator != (levelGridArr a, levelGridArr b)
         {
             for (int i = LowerIndex; i <= UpperIndex; i++)
-              if (a.NullBasedArray[i].Clone() != b.NullBasedArray[i].Clone()) return true;
+              if (a.NullBasedArray[i] != b.NullBasedArray[i]) return true;
             return false;
         }
         
