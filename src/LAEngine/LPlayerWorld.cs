@@ -96,7 +96,7 @@ namespace LAEngine
             else if (dir == "down") deltaY = 1;
 
             // next is out of bounds
-            if (GetX + deltaX < 0 || GetX + deltaX > 26 || GetY + deltaY < 0 || GetY + deltaY > 15)
+            if (GetX + deltaX < 0 || GetX + deltaX > 26 || GetY + deltaY < levelGridArr.LowerIndex || GetY + deltaY > levelGridArr.UpperIndex)
             {
                 // When facing out of bounds, the mark reflects the player's own cell, and the checks
                 // below run on that cell.
@@ -185,7 +185,7 @@ namespace LAEngine
             if (moveTimer != null && moveTimer.Enabled) return;
 
             // check wall
-            if (GetX + x < 0 || GetX + x > 26 || GetY + y < 0 || GetY + y > 15 || LAGD.Grid[GetY + y].NullBasedArray[GetX + x].CantGet)
+            if (GetX + x < 0 || GetX + x > 26 || GetY + y < levelGridArr.LowerIndex || GetY + y > levelGridArr.UpperIndex || LAGD.Grid[GetY + y].NullBasedArray[GetX + x].CantGet)
             {
                 // A blocked step only turns the player to face that way.
                 sprite.PlayAnim("rotate" + dir);
@@ -229,7 +229,7 @@ namespace LAEngine
             else if (dir == "down") deltaY = 1;
 
             // next is out of bounds
-            if (GetX + deltaX < 0 || GetX + deltaX > 26 || GetY + deltaY < 0 || GetY + deltaY > 15) return;
+            if (GetX + deltaX < 0 || GetX + deltaX > 26 || GetY + deltaY < levelGridArr.LowerIndex || GetY + deltaY > levelGridArr.UpperIndex) return;
             // no object to use
             if (!LAGD.Grid[GetY + deltaY].NullBasedArray[GetX + deltaX].CanUse) return;
 
