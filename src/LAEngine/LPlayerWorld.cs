@@ -131,10 +131,6 @@ namespace LAEngine
         {
             get => useRect; set => useRect = value;
         }
-        protected internal WPFObjects.RectangleWPF PointShape
-        {
-            get => point; set => point = value;
-        }
         // called every 10 ms
         protected internal void SyncSpritePosition()
         {

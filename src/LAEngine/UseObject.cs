@@ -165,7 +165,6 @@ namespace LAEngine
         }
 
         public Timers.Timer MessageTimer { get => messageTimer; set => messageTimer = value; }
-        public static WPFObjects.RectangleWPF DialogBannerShape { get => dialogBanner; set => dialogBanner = value; }
         public string[] Messages { get => messages; set => messages = value; }
         public int MessageIndex { get => messageNum; set => messageNum = value; }
         public int MessageCharCount { get => messageCount; set => messageCount = value; }
