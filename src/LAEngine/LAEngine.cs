@@ -45,10 +45,10 @@ namespace LAEngine
     /// Replaces the picture at the same top-left corner; the new one is assigned before the old one
     /// is destroyed, so the caller's reference never points at a destroyed object.
     /// </summary>
-    public static void ChangePicture(ref PictureWPF from, string too)
+    public static void ChangePicture(ref PictureWPF from, string fname)
     {
       var old = from;
-      from = new PictureWPF(old.LeftTop, too);
+      from = new PictureWPF(old.LeftTop, fname);
       old.Destroy();
     }
   

@@ -420,8 +420,7 @@ namespace WPFObjects
         internal override System.Windows.Media.Geometry GetInternalGeometry()
         {
             var r = WPFObjects.Rect(0, 0, Width, Height);
-            var geom = new System.Windows.Media.RectangleGeometry(r);
-            return geom;
+            return new System.Windows.Media.RectangleGeometry(r);
         }
         
         internal void InitObHidden(double x, double y, string fname)
