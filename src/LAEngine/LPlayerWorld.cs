@@ -241,8 +241,7 @@ namespace LAEngine
 
         public void Destroy()
         {
-            // moveTimer is null until the first move.
-            if (moveTimer != null) moveTimer.Stop();
+            StopMoveTimer();
             updateSprite.Stop();
             point.Destroy();
             useRect.Destroy();
